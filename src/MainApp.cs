@@ -73,4 +73,23 @@ namespace XFappPrueba
     {
         void ShowAd();
     }
+
+    public class App : Application
+    {
+        static DataAccess dbUtils;
+
+        public App()
+        {
+            MainPage = new HomePage();
+        }
+
+        public static DataAccess DAUtil
+        {
+            get
+            {
+                if (dbUtils == null) dbUtils = new DataAccess();
+                return dbUtils;
+            }
+        }
+    }
 }

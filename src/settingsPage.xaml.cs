@@ -117,8 +117,8 @@ namespace XFappPrueba
             if (settings.tema == Tema.Tres)
                 GridTemas.Children.Add(imgA, 2, 0);
 
-            // The Infantil audience gets a different banner image.
-            if(settings.destinatario == Destinatario.Infantil)
+            // The general public gets a different banner image.
+            if(settings.destinatario == Destinatario.PublicoGeneral)
                 imgBanner.Source = "tituloFrutasReales.jpg";
         }
 
@@ -382,9 +382,9 @@ namespace XFappPrueba
                     GridTemas.RowDefinitions.Clear();
                     GridTemas.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 
-                    // For the Infantil audience, columns 0 to 2 (Bebe, Now, Tres) get zero width,
+                    // For the general public, columns 0 to 2 (Bebe, Now, Tres) get zero width,
                     // which hides those themes.
-                    if (settings.destinatario == Destinatario.Infantil)
+                    if (settings.destinatario == Destinatario.PublicoGeneral)
                         anchoCasilla = 0;
                     else
                         anchoCasilla = (width / 3);
@@ -410,7 +410,7 @@ namespace XFappPrueba
                     GridTemas.RowDefinitions.Clear();
                     GridTemas.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 
-                    if (settings.destinatario == Destinatario.Infantil)
+                    if (settings.destinatario == Destinatario.PublicoGeneral)
                         anchoCasilla = 0;
                     else
                         anchoCasilla = (width / 3);

@@ -1,0 +1,7 @@
+namespace XFappPrueba
+{
+	public class PaqueteModel
+	{
+		public int parametro;
+	}
+}
