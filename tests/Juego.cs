@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Linq;
+using Telefono;
+using Xamarin.Forms;
+using XFappPrueba.Consola;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace XFappPrueba.Tests
+{
+	/// <summary>
+	/// Starts the game as the head does, on a database in a temporary folder, with the screen and
+	/// the console written to Salida.
+	/// </summary>
+	public class Juego
+	{
+		static readonly string Carpeta = Path.Combine(Path.GetTempPath(), "XFappPrueba.Tests");
+
+		public readonly StringWriter Salida = new StringWriter();
+		public readonly App App;
+		public readonly Pantalla Pantalla;
+
+		public Juego(bool baseNueva = true)
+		{
+			Telefono.Telefono.Iniciar();
+			var sqlite = new SQLite_Consola(Carpeta);
+			if (baseNueva)
+			{
+				using (var conexion = sqlite.GetConnection())
+				{
+					conexion.CreateTable<Records>();
+					conexion.DeleteAll<Records>();
+				}
+			}
+			DependencyService.RegisterSingleton<ISQLite>(sqlite);
+			Console.SetOut(Salida);
+			App = new App();
+			Pantalla = new Pantalla(App, Salida);
+			Pantalla.Mostrar();
+		}
+
+		public HomePage Inicio => (HomePage)App.MainPage;
+
+		public string Texto => Pantalla.Mostrar();
+
+		public void Tocar(string texto)
+		{
+			Pantalla.Mostrar();
+			Pantalla.Tocar(Pantalla.Botones.ToList().FindIndex(b => b.Text == texto) + 1);
+		}
+
+		/// <summary>
+		/// Taps the covering button of grid cell n (0 to 11).
+		/// </summary>
+		public void TocarCelda(int n)
+		{
+			Pantalla.Mostrar();
+			Pantalla.Tocar(Pantalla.Botones.ToList().FindIndex(b => b.ClassId == n.ToString()) + 1);
+		}
+
+		public void Avanzar(double segundos)
+		{
+			Telefono.Telefono.Bucle.Avanzar(TimeSpan.FromSeconds(segundos));
+		}
+	}
+}
