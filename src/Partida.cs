@@ -164,7 +164,7 @@ namespace XFappPrueba
 			else
 			{
 				segs = SEGS_RESO_INF_NORMAL;
-				if (settings.dificultad == Dificultad.Dificil) segs= SEGS_RESO_INF_FACIL;
+				if (settings.dificultad == Dificultad.Facil) segs= SEGS_RESO_INF_FACIL;
 				// One second is dropped every ten levels, with a floor of 12. For example, level
 				// 45 gives 23 - 4 = 19.
 				segs = segs - fase/10; //una parte de la dificultad está en lo que tarda el visTim

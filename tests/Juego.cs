@@ -60,6 +60,25 @@ namespace XFappPrueba.Tests
 			Pantalla.Tocar(Pantalla.Botones.ToList().FindIndex(b => b.ClassId == n.ToString()) + 1);
 		}
 
+		/// <summary>
+		/// Taps the button under the grid, the one that covers the cards while they are on view.
+		/// </summary>
+		public void TocarVisto()
+		{
+			Pantalla.Mostrar();
+			Pantalla.Tocar(Pantalla.Botones.ToList().FindIndex(b => b.Parent == Inicio.Content) + 1);
+		}
+
+		/// <summary>
+		/// Opens the settings page, taps the buttons with these texts and closes it with OK.
+		/// </summary>
+		public void Configurar(params string[] textos)
+		{
+			Tocar("Configuración");
+			foreach (string texto in textos) Tocar(texto);
+			Tocar("OK");
+		}
+
 		public void Avanzar(double segundos)
 		{
 			Telefono.Telefono.Bucle.Avanzar(TimeSpan.FromSeconds(segundos));

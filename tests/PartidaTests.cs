@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace XFappPrueba.Tests
+{
+	public class PartidaTests
+	{
+		/// <summary>
+		/// The playable cells of the board on view, in pairs of the same picture.
+		/// </summary>
+		static List<(int, int)> Parejas(Juego juego)
+		{
+			Imagenes imagenes = juego.Inicio.imagenes;
+			var libres = Enumerable.Range(0, 12).Where(imagenes.esJugable).ToList();
+			var parejas = new List<(int, int)>();
+			while (libres.Count > 0)
+			{
+				int a = libres[0];
+				int b = libres.Skip(1).First(c => imagenes.iguales(a, c));
+				parejas.Add((a, b));
+				libres.Remove(a);
+				libres.Remove(b);
+			}
+			return parejas;
+		}
+
+		static int Cuenta(string texto, string parte) => texto.Split(parte).Length - 1;
+
+		static void Fallar(Juego juego)
+		{
+			var parejas = Parejas(juego);
+			juego.TocarCelda(parejas[0].Item1);
+			juego.TocarCelda(parejas[1].Item1);
+		}
+
+		static void Resolver(Juego juego)
+		{
+			juego.Pantalla.Mostrar();
+			var tapadas = juego.Pantalla.Botones.Select(b => b.ClassId).ToList();
+			foreach (var (a, b) in Parejas(juego).Where(p => tapadas.Contains(p.Item1.ToString())))
+			{
+				juego.TocarCelda(a);
+				juego.TocarCelda(b);
+			}
+		}
+
+		[Fact]
+		public void Arcade_se_juega_hasta_el_final_y_vuelve_al_menu()
+		{
+			var juego = new Juego();
+			juego.Tocar("Nueva partida");
+			string vista = juego.Texto;
+			Assert.Equal(12, Cuenta(vista, "imagen fruta"));
+			Assert.DoesNotContain("florBoton.png", vista);
+
+			juego.Avanzar(4.1);
+			vista = juego.Texto;
+			Assert.Equal(8, Cuenta(vista, "imagen florBoton.png"));
+			Assert.Equal(4, Cuenta(vista, "imagen fruta99.png"));
+			Assert.Equal(3, Cuenta(vista, "imagen vida2.png"));
+
+			var parejas = Parejas(juego);
+			juego.TocarCelda(parejas[0].Item1);
+			juego.TocarCelda(parejas[0].Item2);
+			Assert.Equal(6, Cuenta(juego.Texto, "imagen florBoton.png"));
+
+			juego.TocarCelda(parejas[1].Item1);
+			juego.TocarCelda(parejas[2].Item1);
+			Assert.Equal(4, Cuenta(juego.Texto, "imagen florBoton.png"));
+			juego.Avanzar(1);
+			vista = juego.Texto;
+			Assert.Equal(6, Cuenta(vista, "imagen florBoton.png"));
+			Assert.Equal(2, Cuenta(vista, "imagen vida2.png"));
+
+			Resolver(juego);
+			juego.Avanzar(0.39);
+			Assert.DoesNotContain("florBoton.png", juego.Texto);
+			juego.Avanzar(0.01);
+			Assert.Contains("botón \"640\"", juego.Texto);
+
+			juego.Avanzar(3.6);
+			for (int i = 0; i < 3; i++)
+			{
+				Fallar(juego);
+				juego.Avanzar(1);
+			}
+			Fallar(juego);
+			vista = juego.Texto;
+			Assert.Contains("Demasiados fallos / < OK >", vista);
+			Assert.Contains("botón \"600\"", vista);
+
+			juego.Tocar("Demasiados fallos\r\n< OK >");
+			Assert.Contains("Demasiados fallos", juego.Texto);
+			juego.Avanzar(0.8);
+			juego.Tocar("Demasiados fallos\r\n< OK >");
+			vista = juego.Texto;
+			Assert.Contains("texto \"Puntuación / 600\"", vista);
+			Assert.Contains("texto \"Récord / 640\"", vista);
+		}
+	
+		[Fact]
+		public void Arcade_acaba_por_tiempo_con_las_barras_del_segundero()
+		{
+			var juego = new Juego();
+			juego.Tocar("INICIAR PARTIDA");
+			juego.Avanzar(4.1);
+			Assert.DoesNotContain("barra", juego.Texto);
+			juego.Avanzar(0.9);
+			string vista = juego.Texto;
+			Assert.Contains("barra #FF008000  [f0 c0-4]", vista);
+			Assert.DoesNotContain("barra #FFFF0000", vista);
+			juego.Avanzar(7);
+			Assert.Contains("barra #FFFF0000  [f1 c0-5]", juego.Texto);
+			juego.Avanzar(1.9);
+			Assert.DoesNotContain("Tiempo acabado", juego.Texto);
+			juego.Avanzar(0.1);
+			vista = juego.Texto;
+			Assert.Contains("Tiempo acabado / < OK >", vista);
+			Assert.Contains("botón \"500\"", vista);
+		}
+
+		[Fact]
+		public void El_boton_bajo_la_rejilla_tapa_las_cartas_y_cuenta_como_visto()
+		{
+			var juego = new Juego();
+			juego.Configurar("Infinito");
+			juego.Tocar("INICIAR PARTIDA");
+			juego.Avanzar(1);
+			juego.TocarVisto();
+			Assert.Equal(12, Cuenta(juego.Texto, "imagen florBoton.png"));
+			juego.Avanzar(0.4);
+			Assert.Contains("imagen p_visto_64.png", juego.Texto);
+		}
+	}
+}
