@@ -132,5 +132,92 @@ namespace XFappPrueba.Tests
 			juego.Avanzar(0.4);
 			Assert.Contains("imagen p_visto_64.png", juego.Texto);
 		}
+	
+		[Fact]
+		public void Infinito_adapta_los_tiempos_y_lleva_las_rachas_de_fase_en_fase()
+		{
+			var juego = new Juego();
+			juego.Configurar("Infinito");
+			juego.Tocar("INICIAR PARTIDA");
+			juego.Avanzar(2.9);
+			Assert.DoesNotContain("florBoton.png", juego.Texto);
+			juego.Avanzar(0.1);
+			Assert.Equal(6, Cuenta(juego.Texto, "imagen vida2.png"));
+			Resolver(juego);
+			juego.Avanzar(0.4);
+			string vista = juego.Texto;
+			Assert.Contains("imagen p_perfect512.png", vista);
+			Assert.Contains("imagen p_perfect_64.png", vista);
+			Assert.Contains("imagen p_fast_64.png", vista);
+			Assert.DoesNotContain("p_visto", vista);
+			juego.Avanzar(1.59);
+			Assert.Contains("botón \"110\"", juego.Texto);
+
+			juego.Avanzar(3.2);
+			Assert.DoesNotContain("florBoton.png", juego.Texto);
+			juego.Avanzar(0.01);
+			Assert.Equal(12, Cuenta(juego.Texto, "imagen florBoton.png"));
+			juego.Avanzar(2);
+			Resolver(juego);
+			juego.Avanzar(0.4);
+			vista = juego.Texto;
+			Assert.Contains("imagen p_perfect512.png", vista);
+			Assert.Contains("imagen p_fast_64.png", vista);
+			Assert.DoesNotContain("p_visto", vista);
+			juego.Avanzar(1.59);
+			Assert.Contains("botón \"350\"", juego.Texto);
+
+			juego.Avanzar(1);
+			juego.TocarVisto();
+			juego.Avanzar(2);
+			Resolver(juego);
+			juego.Avanzar(0.4);
+			Assert.Contains("imagen p_visto512.png", juego.Texto);
+			juego.Avanzar(1.59);
+			Assert.Contains("botón \"930\"", juego.Texto);
+		}
+	
+		[Fact]
+		public void Cartas_tapa_las_cartas_en_seguida_y_da_treinta_segundos()
+		{
+			var juego = new Juego();
+			juego.Configurar("Cartas");
+			juego.Tocar("INICIAR PARTIDA");
+			Assert.Equal(12, Cuenta(juego.Texto, "imagen florBoton.png"));
+			juego.Avanzar(29.9);
+			Assert.DoesNotContain("Tiempo acabado", juego.Texto);
+			juego.Avanzar(0.1);
+			Assert.Contains("Tiempo acabado", juego.Texto);
+		}
+
+		static string Tablero(Juego juego) =>
+			string.Join(" ", Enumerable.Range(0, 12).Select(i => ((Xamarin.Forms.FileImageSource)juego.Inicio.imagenes.getImagen(i).Source).File));
+
+		[Fact]
+		public void Otra_partida_pide_un_anuncio_casi_siempre_y_empieza_limpia()
+		{
+			var juego = new Juego();
+			string tablero = "";
+			for (int i = 0; i < 60; i++)
+			{
+				juego.Tocar("Nueva partida");
+				if (i == 59) tablero = Tablero(juego);
+				juego.Avanzar(4.1);
+				Fallar(juego);
+				juego.Avanzar(9.9);
+				juego.Avanzar(0.8);
+				juego.Tocar("Tiempo acabado\r\n< OK >");
+			}
+			int anuncios = Cuenta(juego.Salida.ToString(), "[Aquí se mostraría un anuncio intersticial]");
+			Assert.InRange(anuncios, 36, 59);
+
+			juego.Tocar("Nueva partida");
+			Assert.NotEqual(tablero, Tablero(juego));
+			juego.Avanzar(4.1);
+			string vista = juego.Texto;
+			Assert.Contains("botón \"500\"", vista);
+			Assert.Equal(3, Cuenta(vista, "imagen vida2.png"));
+			Assert.Equal(8, Cuenta(vista, "imagen florBoton.png"));
+		}
 	}
 }
