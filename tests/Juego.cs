@@ -22,7 +22,11 @@ namespace XFappPrueba.Tests
 		public readonly App App;
 		public readonly Pantalla Pantalla;
 
-		public Juego(bool baseNueva = true)
+		/// <summary>
+		/// baseNueva empties the database first, keeping only the guardado row where one is given;
+		/// without it the game starts again on the database as the last one left it.
+		/// </summary>
+		public Juego(bool baseNueva = true, Records guardado = null)
 		{
 			Telefono.Telefono.Iniciar();
 			var sqlite = new SQLite_Consola(Carpeta);
@@ -32,6 +36,7 @@ namespace XFappPrueba.Tests
 				{
 					conexion.CreateTable<Records>();
 					conexion.DeleteAll<Records>();
+					if (guardado != null) conexion.Insert(guardado);
 				}
 			}
 			DependencyService.RegisterSingleton<ISQLite>(sqlite);
