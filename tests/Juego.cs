@@ -28,6 +28,8 @@ namespace XFappPrueba.Tests
 		/// </summary>
 		public Juego(bool baseNueva = true, Records guardado = null)
 		{
+			// An animation that an earlier test left running would keep Imagenes' popup flag set.
+			Telefono.Telefono.Bucle?.Avanzar(TimeSpan.FromMinutes(1));
 			Telefono.Telefono.Iniciar();
 			var sqlite = new SQLite_Consola(Carpeta);
 			if (baseNueva)

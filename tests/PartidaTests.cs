@@ -34,7 +34,7 @@ namespace XFappPrueba.Tests
 			juego.TocarCelda(parejas[1].Item1);
 		}
 
-		static void Resolver(Juego juego)
+		internal static void Resolver(Juego juego)
 		{
 			juego.Pantalla.Mostrar();
 			var tapadas = juego.Pantalla.Botones.Select(b => b.ClassId).ToList();
