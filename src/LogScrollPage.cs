@@ -10,12 +10,6 @@ namespace XFappPrueba
 	{
 		public LogScrollPage(List<FaseResuelta> fasesResueltas, HomePage paginaLlamadora)
 		{
-			Style darkerButton = new Style(typeof(Button));
-			darkerButton.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromHex("#8B0000") });
-			darkerButton.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = Color.White });
-			darkerButton.Setters.Add(new Setter { Property = Button.BorderRadiusProperty, Value = 1 });
-			darkerButton.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = 20d });
-
 			BackgroundImageSource = "fondo.JPG";
 
 			StackLayout lineas = new StackLayout { Spacing = 2 };
@@ -32,7 +26,7 @@ namespace XFappPrueba
 				});
 			}
 
-			Button btnOkLog = new Button { Text = "OK", FontSize = 40, Style = darkerButton };
+			Button btnOkLog = RecordsPage.CrearBotonOk();
 			btnOkLog.Clicked += (a, b) =>
 			{
 				Navigation.PopModalAsync();

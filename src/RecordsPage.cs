@@ -11,12 +11,6 @@ namespace XFappPrueba
 	{
 		public RecordsPage(Records records, Destinatario destinatario)
 		{
-			Style darkerButton = new Style(typeof(Button));
-			darkerButton.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromHex("#8B0000") });
-			darkerButton.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = Color.White });
-			darkerButton.Setters.Add(new Setter { Property = Button.BorderRadiusProperty, Value = 1 });
-			darkerButton.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = 20d });
-
 			BackgroundImageSource = "fondo.JPG";
 
 			Grid GridRecords = new Grid { ColumnSpacing = 3, RowSpacing = 0 };
@@ -48,11 +42,23 @@ namespace XFappPrueba
 				GridRecords.Children.Add(CrearTexto(records.getRecord(Modo.Cartas, d).ToString(), 30), 1 + (int)d, 4);
 			}
 
-			Button btnOkRecords = new Button { Text = "OK", FontSize = 40, Style = darkerButton };
+			Button btnOkRecords = CrearBotonOk();
 			btnOkRecords.Clicked += (a, b) => { Navigation.PopModalAsync(); };
 			GridRecords.Children.Add(btnOkRecords, 0, 4, 5, 6);
 
 			Content = GridRecords;
+		}
+
+		/// <summary>
+		/// The OK button of SettingsPage, with its darkerButton style.
+		/// </summary>
+		internal static Button CrearBotonOk() {
+			Style darkerButton = new Style(typeof(Button));
+			darkerButton.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromHex("#8B0000") });
+			darkerButton.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = Color.White });
+			darkerButton.Setters.Add(new Setter { Property = Button.BorderRadiusProperty, Value = 1 });
+			darkerButton.Setters.Add(new Setter { Property = Button.FontSizeProperty, Value = 20d });
+			return new Button { Text = "OK", FontSize = 40, Style = darkerButton };
 		}
 
 		private static Label CrearTexto(string texto, double tamanoLetra) {

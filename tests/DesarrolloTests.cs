@@ -11,17 +11,22 @@ namespace XFappPrueba.Tests
 			juego.Pantalla.Tocar(juego.Pantalla.Botones.ToList().FindIndex(b => b == juego.Inicio.boton_Log) + 1);
 		}
 
+		static void ClaveFacilNormal(Juego juego)
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				juego.Tocar("Fácil");
+				juego.Tocar("Normal");
+			}
+		}
+
 		[Fact]
 		public void Facil_y_Normal_alternos_dan_el_boton_de_herramientas_y_el_registro_de_fases()
 		{
 			var juego = new Juego();
 			Assert.DoesNotContain("tools.png", juego.Texto);
 			juego.Tocar("Configuración");
-			for (int i = 0; i < 4; i++)
-			{
-				juego.Tocar("Fácil");
-				juego.Tocar("Normal");
-			}
+			ClaveFacilNormal(juego);
 			Assert.Contains("imagen arcade_pink_half.png  [f2 c2]", juego.Texto);
 			juego.Tocar("OK");
 			Assert.Contains("imagen tools.png  [f1 c0]", juego.Texto);
@@ -55,11 +60,7 @@ namespace XFappPrueba.Tests
 			juego.Tocar("OK");
 
 			juego.Tocar("Configuración");
-			for (int i = 0; i < 4; i++)
-			{
-				juego.Tocar("Fácil");
-				juego.Tocar("Normal");
-			}
+			ClaveFacilNormal(juego);
 			juego.Tocar("OK");
 			Assert.DoesNotContain("tools.png", juego.Texto);
 		}

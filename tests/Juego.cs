@@ -28,9 +28,7 @@ namespace XFappPrueba.Tests
 		/// </summary>
 		public Juego(bool baseNueva = true, Records guardado = null)
 		{
-			// An animation that an earlier test left running would keep Imagenes' popup flag set.
-			Telefono.Telefono.Bucle?.Avanzar(TimeSpan.FromMinutes(1));
-			Telefono.Telefono.Iniciar();
+			IniciarTelefono();
 			var sqlite = new SQLite_Consola(Carpeta);
 			if (baseNueva)
 			{
@@ -46,6 +44,16 @@ namespace XFappPrueba.Tests
 			App = new App();
 			Pantalla = new Pantalla(App, Salida);
 			Pantalla.Mostrar();
+		}
+
+		/// <summary>
+		/// Starts the stand-in phone anew once an earlier test's animations have run out: one left
+		/// running would keep Imagenes' popup flag set.
+		/// </summary>
+		public static void IniciarTelefono()
+		{
+			Telefono.Telefono.Bucle?.Avanzar(TimeSpan.FromMinutes(1));
+			Telefono.Telefono.Iniciar();
 		}
 
 		public HomePage Inicio => (HomePage)App.MainPage;

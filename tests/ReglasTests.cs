@@ -129,7 +129,7 @@ namespace XFappPrueba.Tests
 		[Fact]
 		public void Mezclar_pone_cada_imagen_dos_veces_y_99_en_las_celdas_que_no_se_juegan()
 		{
-			Telefono.Telefono.Iniciar();
+			Juego.IniciarTelefono();
 			var imagenes = new Imagenes(new Settings(Modo.Arcade, Dificultad.Normal, Tema.Flores, Destinatario.PublicoGeneral), 3, 4);
 			imagenes.numIm = 8;
 			imagenes.mezclar(6);
@@ -154,7 +154,7 @@ namespace XFappPrueba.Tests
 		[Fact]
 		public void El_segundero_avisa_a_los_6_y_3_segundos_y_llama_al_final()
 		{
-			Telefono.Telefono.Iniciar();
+			Juego.IniciarTelefono();
 			var avisos = new List<int>();
 			int finales = 0;
 			Label barra1 = new Label(), barra2 = new Label();
