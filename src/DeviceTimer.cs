@@ -13,7 +13,6 @@ namespace XFappPrueba
 
 		public DeviceTimer(Action callback, TimeSpan interval, bool repeat, bool start)
 		{
-			parado = !start;
 			if (!start) return;
 			Device.StartTimer(interval, () =>
 			{

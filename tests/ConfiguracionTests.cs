@@ -38,7 +38,7 @@ namespace XFappPrueba.Tests
 			juego.Tocar("INICIAR PARTIDA");
 			juego.TocarCelda(0);
 			vista = juego.Texto;
-			Assert.Equal(11, vista.Split("imagen florBoton.png").Length - 1);
+			Assert.Equal(11, PartidaTests.Cuenta(vista, "imagen florBoton.png"));
 			Assert.Matches("imagen flor0[1-6]\\.png  \\[f1 c0\\]", vista);
 		}
 
@@ -60,7 +60,7 @@ namespace XFappPrueba.Tests
 			juego.Tocar("Nueva partida");
 			juego.Avanzar(4.1);
 			vista = juego.Texto;
-			Assert.Equal(8, vista.Split("imagen florBoton.png").Length - 1);
+			Assert.Equal(8, PartidaTests.Cuenta(vista, "imagen florBoton.png"));
 			Assert.Contains("\n  grid  [f1 c1]\n", vista);
 
 			juego.Pantalla.Girar();
@@ -68,7 +68,7 @@ namespace XFappPrueba.Tests
 			Assert.Equal(6, marco.RowDefinitions.Count);
 			Assert.Contains("\n  grid  [f3 c1]\n", vista);
 			Assert.Contains("AdBanner", vista);
-			Assert.Equal(8, vista.Split("imagen florBoton.png").Length - 1);
+			Assert.Equal(8, PartidaTests.Cuenta(vista, "imagen florBoton.png"));
 		}
 	}
 }

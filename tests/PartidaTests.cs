@@ -25,7 +25,7 @@ namespace XFappPrueba.Tests
 			return parejas;
 		}
 
-		static int Cuenta(string texto, string parte) => texto.Split(parte).Length - 1;
+		internal static int Cuenta(string texto, string parte) => texto.Split(parte).Length - 1;
 
 		static void Fallar(Juego juego)
 		{

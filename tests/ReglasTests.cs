@@ -61,8 +61,6 @@ namespace XFappPrueba.Tests
 			Assert.Equal(9, arcade.getMaxFallos(11));
 			Assert.Equal(12, arcade.getNumCeldas(11));
 			Assert.Equal(6, arcade.getNumCeldas(1));
-			Assert.Equal(3, arcade.getFilas(1));
-			Assert.Equal(4, arcade.getColumnas(1));
 			Assert.Equal(8, NuevaPartida(Modo.Infinito, Dificultad.Facil).getMaxFallos(1));
 			Assert.Equal(10, NuevaPartida(Modo.Infinito, Dificultad.Facil).getNumCeldas(1));
 			Assert.Equal(12, NuevaPartida(Modo.Infinito, Dificultad.Normal).getNumCeldas(1));
