@@ -35,7 +35,7 @@ namespace Telefono
         /// </summary>
         public IReadOnlyList<Button> Botones => botones;
 
-        public Page Arriba => app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
+        Page Arriba => app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage;
 
         /// <summary>
         /// Lays out every page at the phone's size and brings the page on top to the front. Pending
