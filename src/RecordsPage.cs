@@ -50,7 +50,7 @@ namespace XFappPrueba
 		}
 
 		/// <summary>
-		/// The OK button of SettingsPage, with its darkerButton style.
+		/// An OK button like SettingsPage's, with the same darkerButton style.
 		/// </summary>
 		internal static Button CrearBotonOk() {
 			Style darkerButton = new Style(typeof(Button));

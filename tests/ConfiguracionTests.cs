@@ -1,4 +1,3 @@
-using System.Linq;
 using Xamarin.Forms;
 using Xunit;
 
@@ -20,7 +19,7 @@ namespace XFappPrueba.Tests
 
 			juego.Tocar("Cartas");
 			juego.Tocar("Difícil");
-			juego.Pantalla.Tocar(juego.Pantalla.Botones.ToList().FindIndex(b => b.Text == "" && Grid.GetColumn(b) == 3) + 1);
+			juego.Tocar(b => b.Text == "" && Grid.GetColumn(b) == 3);
 			vista = juego.Texto;
 			Assert.Contains("imagen arcade_green_half.png  [f1 c2]", vista);
 			Assert.Contains("imagen arcade_blue_half.png  [f1 c0]", vista);

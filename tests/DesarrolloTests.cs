@@ -1,15 +1,10 @@
-using System.Linq;
 using Xunit;
 
 namespace XFappPrueba.Tests
 {
 	public class DesarrolloTests
 	{
-		static void TocarHerramientas(Juego juego)
-		{
-			juego.Pantalla.Mostrar();
-			juego.Pantalla.Tocar(juego.Pantalla.Botones.ToList().FindIndex(b => b == juego.Inicio.boton_Log) + 1);
-		}
+		static void TocarHerramientas(Juego juego) => juego.Tocar(b => b == juego.Inicio.boton_Log);
 
 		static void ClaveFacilNormal(Juego juego)
 		{

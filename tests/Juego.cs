@@ -60,29 +60,26 @@ namespace XFappPrueba.Tests
 
 		public string Texto => Pantalla.Mostrar();
 
-		public void Tocar(string texto)
+		/// <summary>
+		/// Draws the screen and taps the first numbered button that fits.
+		/// </summary>
+		public void Tocar(Func<Button, bool> cual)
 		{
 			Pantalla.Mostrar();
-			Pantalla.Tocar(Pantalla.Botones.ToList().FindIndex(b => b.Text == texto) + 1);
+			Pantalla.Tocar(Pantalla.Botones.ToList().FindIndex(b => cual(b)) + 1);
 		}
+
+		public void Tocar(string texto) => Tocar(b => b.Text == texto);
 
 		/// <summary>
 		/// Taps the covering button of grid cell n (0 to 11).
 		/// </summary>
-		public void TocarCelda(int n)
-		{
-			Pantalla.Mostrar();
-			Pantalla.Tocar(Pantalla.Botones.ToList().FindIndex(b => b.ClassId == n.ToString()) + 1);
-		}
+		public void TocarCelda(int n) => Tocar(b => b.ClassId == n.ToString());
 
 		/// <summary>
 		/// Taps the button under the grid, the one that covers the cards while they are on view.
 		/// </summary>
-		public void TocarVisto()
-		{
-			Pantalla.Mostrar();
-			Pantalla.Tocar(Pantalla.Botones.ToList().FindIndex(b => b.Parent == Inicio.Content) + 1);
-		}
+		public void TocarVisto() => Tocar(b => b.Parent == Inicio.Content);
 
 		/// <summary>
 		/// Opens the settings page, taps the buttons with these texts and closes it with OK.
