@@ -833,7 +833,8 @@ namespace XFappPrueba
 
 		private void MostrarAvisoTiempo(int t)
 		{
-
+			if (t == 6) { BotonMarcador.Children.Add(imagenes.Tiempo, 0, 0); }
+			if (t == 3) { BotonMarcador.Children.Add(imagenes.Tiempo2, 0, 0); }
 		}
 
 		/// <summary>

@@ -110,14 +110,26 @@ namespace XFappPrueba.Tests
 			string vista = juego.Texto;
 			Assert.Contains("barra #FF008000  [f0 c0-4]", vista);
 			Assert.DoesNotContain("barra #FFFF0000", vista);
-			juego.Avanzar(7);
-			Assert.Contains("barra #FFFF0000  [f1 c0-5]", juego.Texto);
+			juego.Avanzar(3.9);
+			Assert.DoesNotContain("tiempo2.png", juego.Texto);
+			juego.Avanzar(0.1);
+			vista = juego.Texto;
+			Assert.Contains("imagen tiempo2.png", vista);
+			Assert.DoesNotContain("tiempo.png", vista);
+			juego.Avanzar(3);
+			vista = juego.Texto;
+			Assert.Contains("barra #FFFF0000  [f1 c0-5]", vista);
+			Assert.Contains("imagen tiempo.png", vista);
 			juego.Avanzar(1.9);
 			Assert.DoesNotContain("Tiempo acabado", juego.Texto);
 			juego.Avanzar(0.1);
 			vista = juego.Texto;
 			Assert.Contains("Tiempo acabado / < OK >", vista);
 			Assert.Contains("botón \"500\"", vista);
+			juego.Avanzar(0.8);
+			juego.Tocar("Tiempo acabado\r\n< OK >");
+			Assert.Contains("botón \"Nueva partida\"", juego.Texto);
+			Assert.DoesNotContain("tiempo", juego.Texto);
 		}
 
 		[Fact]
