@@ -656,6 +656,7 @@ namespace XFappPrueba
 		private void NuevaFase()
 		{
 			estado = 1;
+			aciertos = 0;
 			activaBotonVisto();
 			// The first phase starts a fresh run; later phases advance it and add the finished
 			// phase to the log shown by LogScrollPage.
@@ -699,7 +700,6 @@ namespace XFappPrueba
 			}
 			MostrarImagenes();
 			fallos = 0;
-			aciertos = 0;
 			// Stopped before being replaced, because once the reference is overwritten nothing
 			// here can stop the old countdown.
 			if (devTimResolucion != null) { devTimResolucion.Stop(); }
@@ -876,7 +876,7 @@ namespace XFappPrueba
 				}
 				// When even that leaves too little, marcador and button take their minimums and
 				// the grid takes the rest. The width follows at 4:3, so a 240 px grid gives 320.
-				if (height - Altura_Banner - Altura_Cuadricula < ALTO_MARCADOR + MINIMO_ALTURA_BOTON - 30)
+				if (height - Altura_Banner - Altura_Cuadricula < MINIMO_ALTO_MARCADOR + MINIMO_ALTURA_BOTON)
 				{
 					Altura_Boton = MINIMO_ALTURA_BOTON;
 					Altura_Marcador = MINIMO_ALTO_MARCADOR;

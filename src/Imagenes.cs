@@ -477,8 +477,8 @@ namespace XFappPrueba
 			
 			// The pool of picture numbers runs from 1 to max. It must hold at least numIm/2
 			// values, or filling the pairs reads past the end of mat.
-			if (max < 6){
-				max = 6;
+			if (max < Math.Max(6, this.numIm/2)){
+				max = Math.Max(6, this.numIm/2);
 			}
 			string source;
 			int[] mat = new int [max];

@@ -50,6 +50,7 @@ namespace XFappPrueba
 			fallosPermitidosAcumulados = 0;
 			msIncrementoAcumulado = 0;
 			visto = false;
+			fallos = 0;
 			fasesSinFallo = 0;
 			puntuacionModoInf =0;
 			rachaFasesSinFallo = 0;

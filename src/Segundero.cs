@@ -71,7 +71,7 @@ namespace XFappPrueba
 
                 PrgBar1Label.IsVisible = false;
                 PrgBar2Label.IsVisible = false;
-
+                return;
             }
             // Warnings fire once each, at 6 and at 3 seconds left at the start of the tick.
             if (restantes == 6) Aviso53(6);

@@ -24,9 +24,10 @@ namespace XFappPrueba.Tests
 
 		/// <summary>
 		/// baseNueva empties the database first, keeping only the guardado row where one is given;
-		/// without it the game starts again on the database as the last one left it.
+		/// without it the game starts again on the database as the last one left it. The phone is
+		/// ancho x alto upright.
 		/// </summary>
-		public Juego(bool baseNueva = true, Records guardado = null)
+		public Juego(bool baseNueva = true, Records guardado = null, double ancho = 360, double alto = 640)
 		{
 			IniciarTelefono();
 			var sqlite = new SQLite_Consola(Carpeta);
@@ -42,7 +43,7 @@ namespace XFappPrueba.Tests
 			DependencyService.RegisterSingleton<ISQLite>(sqlite);
 			Console.SetOut(Salida);
 			App = new App();
-			Pantalla = new Pantalla(App, Salida);
+			Pantalla = new Pantalla(App, Salida, ancho, alto);
 			Pantalla.Mostrar();
 		}
 

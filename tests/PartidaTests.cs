@@ -77,7 +77,7 @@ namespace XFappPrueba.Tests
 			juego.Avanzar(0.39);
 			Assert.DoesNotContain("florBoton.png", juego.Texto);
 			juego.Avanzar(0.01);
-			Assert.Contains("botón \"640\"", juego.Texto);
+			Assert.Contains("botón \"600\"", juego.Texto);
 
 			juego.Avanzar(3.6);
 			for (int i = 0; i < 3; i++)
@@ -96,7 +96,7 @@ namespace XFappPrueba.Tests
 			juego.Tocar("Demasiados fallos\r\n< OK >");
 			vista = juego.Texto;
 			Assert.Contains("texto \"Puntuación / 600\"", vista);
-			Assert.Contains("texto \"Récord / 640\"", vista);
+			Assert.Contains("texto \"Récord / 600\"", vista);
 		}
 	
 		[Fact]

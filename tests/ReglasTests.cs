@@ -147,6 +147,9 @@ namespace XFappPrueba.Tests
 			imagenes.mezclar(13);
 			fuentes = Enumerable.Range(0, 12).Select(i => ((FileImageSource)imagenes.getImagen(i).Source).File).ToList();
 			Assert.All(fuentes, f => Assert.Matches("^huerta(0[1-9]|1[0-3])\\.jpg$", f));
+
+			imagenes = new Imagenes(new Settings(Modo.Arcade, Dificultad.Normal, Tema.Rubik, Destinatario.PublicoGeneral), 4, 4);
+			Assert.Equal(8, Enumerable.Range(0, 16).Select(i => ((FileImageSource)imagenes.getImagen(i).Source).File).Distinct().Count());
 		}
 
 		[Fact]

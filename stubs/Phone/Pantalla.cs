@@ -18,16 +18,18 @@ namespace Telefono
     {
         readonly Application app;
         readonly TextWriter salida;
-        double ancho = 360;
-        double alto = 640;
+        double ancho;
+        double alto;
         Page arriba;
         string ultima;
         readonly List<Button> botones = new List<Button>();
 
-        public Pantalla(Application app, TextWriter salida)
+        public Pantalla(Application app, TextWriter salida, double ancho = 360, double alto = 640)
         {
             this.app = app;
             this.salida = salida;
+            this.ancho = ancho;
+            this.alto = alto;
         }
 
         /// <summary>
