@@ -17,7 +17,7 @@ namespace XFappPrueba
 			dbConn.CreateTable<Records>();
 		}
 
-		public List<Records> GetAllRecordss()
+		public List<Records> GetAllRecords()
 		{
 			return dbConn.Table<Records>().ToList();
 		}

@@ -122,10 +122,10 @@ namespace XFappPrueba
 			playerFallo.Load("ErrorMicroDrum04.mp3");
 			playerTimeOverDeepVoice.Load("TimeOver02DeepVoice.mp3");
 
-			// Must run first: Inicializalizaniones uses the XAML-named controls, and the loops
+			// Must run first: Inicializaciones uses the XAML-named controls, and the loops
 			// below need the imagenes it creates.
 			InitializeComponent();
-			Inicializalizaniones();
+			Inicializaciones();
 
 			for (int f = 0; f < NUM_FILAS; f++)
 			{
@@ -194,7 +194,7 @@ namespace XFappPrueba
 			mostrarInfo();
 		}//CONSTRUCTOR
 
-		private void Inicializalizaniones()
+		private void Inicializaciones()
 		{
 			adBanner.Size = AdBanner.Sizes.Standardbanner;
 			settings = new Settings(Modo.Arcade, Dificultad.Normal, Tema.Frutas, Destinatario.PublicoGeneral);
@@ -208,12 +208,12 @@ namespace XFappPrueba
 					NUM_COLUMNAS
 				);
 
-			var prueba = App.DAUtil.GetAllRecordss();
-			// With no stored records, a default row is saved and read back, so prueba[0] always
+			var todosRecords = App.DAUtil.GetAllRecords();
+			// With no stored records, a default row is saved and read back, so todosRecords[0] always
 			// exists afterwards and is the only row used.
-			if (prueba.Count == 0) { App.DAUtil.SaveRecords(new Records()); }
-			prueba = App.DAUtil.GetAllRecordss();
-			records = prueba[0];
+			if (todosRecords.Count == 0) { App.DAUtil.SaveRecords(new Records()); }
+			todosRecords = App.DAUtil.GetAllRecords();
+			records = todosRecords[0];
 			record = records.getRecord(settings.modo, settings.dificultad);
 
 			lPuntuacion1.HorizontalTextAlignment = TextAlignment.Center;
@@ -476,7 +476,7 @@ namespace XFappPrueba
 			ultimaPuntuacion = puntuacion;
 
 			record = records.getRecord(settings.modo, settings.dificultad);
-			var todosRecords = App.DAUtil.GetAllRecordss();
+			var todosRecords = App.DAUtil.GetAllRecords();
 			record = todosRecords[0].getRecord(settings.modo, settings.dificultad);
 			return puntuacion;
 		}

@@ -53,7 +53,7 @@ namespace XFappPrueba
 		public  Image p_perfect,p_fast,p_visto;
 		public Image p_perfect_128, p_fast_128, p_visto_128;
 
-		public Image m_ardade,m_infinito,m_cartas;
+		public Image m_arcade,m_infinito,m_cartas;
 		public Image n_facil,n_medio,n_dificil;
 		public Image img, img_tools;
 
@@ -125,11 +125,11 @@ namespace XFappPrueba
 			p_fast_128.Source = "p_fast_128.png";
 			p_visto_128.Source = "p_visto_128.png";
 
-		m_ardade = new Image();
+		m_arcade = new Image();
 		m_infinito= new Image();
 		m_cartas = new Image();
 
-			m_ardade.Source = "m_arcade_128.png";
+			m_arcade.Source = "m_arcade_128.png";
 			m_infinito.Source = "m_infinito_128.png";
 			m_cartas.Source = "m_cartas_128.png";
 
@@ -209,7 +209,7 @@ namespace XFappPrueba
 					Grid.SetRowSpan(this.matVidas [i], 2);
 				}
 
-			img = m_ardade;
+			img = m_arcade;
 			if (settings.modo == Modo.Infinito){
 				img = m_infinito;
 			}
@@ -321,7 +321,7 @@ namespace XFappPrueba
 				}
 				
 				if (rachaPerfect * rapidez > 0) {
-					puntosTotalPopUP += Partida.incrementoPuntosPrefectRapidez(rachaPerfect,rapidez);
+					puntosTotalPopUP += Partida.incrementoPuntosPerfectRapidez(rachaPerfect,rapidez);
 				}
 				if (rachaPerfect > 0) {
 					puntosTotalPopUP += Partida.incrementoPuntosPerfect (rachaPerfect);

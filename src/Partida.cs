@@ -80,33 +80,33 @@ namespace XFappPrueba
 		{
 			// For Dificil this is (12 - 2) * 1000 = 10000 ms, so one speed step is 1000 ms. The
 			// range is capped at 15000 ms.
-			int rangoSegs = (getSegsInicialesResolucion(fase) - 2) * 1000;
-			if (rangoSegs > 15000) rangoSegs = 15000;
-			int rangoVeinteRapidez = rangoSegs / 10;  
+			int rangoMs = (getSegsInicialesResolucion(fase) - 2) * 1000;
+			if (rangoMs > 15000) rangoMs = 15000;
+			int pasoRapidez = rangoMs / 10;  
 			// Speed counts how many whole steps the time has been cut. For example, -3000 / 1000 =
 			// 3. A positive increment means extra time and gives 0.
-			int RapidezActual = -msIncrementoRapidez / (rangoVeinteRapidez);
+			int RapidezActual = -msIncrementoRapidez / (pasoRapidez);
 			if (RapidezActual < 0) RapidezActual = 0;
 			return RapidezActual;
 		}
 		public int increOdecrePorRapidez(int decSecRes, int fase)
 		{
-			int rangoSegs = (getSegsInicialesResolucion(fase) - 2) * 1000;
-			if (rangoSegs > 15000) rangoSegs = 15000;
-			int rangoVeinteRapidez = rangoSegs / 10; 
+			int rangoMs = (getSegsInicialesResolucion(fase) - 2) * 1000;
+			if (rangoMs > 15000) rangoMs = 15000;
+			int pasoRapidez = rangoMs / 10; 
 			// Allowed seconds become tenths so they can be compared with decSecRes. A gap above 50
 			// tenths moves one step faster, a gap below 40 moves one step slower, and 40 to 50
 			// leaves it unchanged.
-			int msResEfc = 10 * getSegsResolucion(fase);
-			if (msResEfc > decSecRes + 50) msIncrementoRapidez = msIncrementoRapidez - rangoVeinteRapidez;
-			if (msResEfc < decSecRes + 40) msIncrementoRapidez = msIncrementoRapidez + rangoVeinteRapidez;
-			// The increment is kept within [-rangoSegs, 2 steps], so the solve time can grow by at
+			int decsResolucion = 10 * getSegsResolucion(fase);
+			if (decsResolucion > decSecRes + 50) msIncrementoRapidez = msIncrementoRapidez - pasoRapidez;
+			if (decsResolucion < decSecRes + 40) msIncrementoRapidez = msIncrementoRapidez + pasoRapidez;
+			// The increment is kept within [-rangoMs, 2 steps], so the solve time can grow by at
 			// most two steps.
-			if (msIncrementoRapidez > 2 * rangoVeinteRapidez) 
-				msIncrementoRapidez = 2 * rangoVeinteRapidez; 
-			if (msIncrementoRapidez < -rangoSegs) 
-				msIncrementoRapidez = -rangoSegs; 
-			int RapidezActual = -msIncrementoRapidez / (rangoVeinteRapidez);
+			if (msIncrementoRapidez > 2 * pasoRapidez) 
+				msIncrementoRapidez = 2 * pasoRapidez; 
+			if (msIncrementoRapidez < -rangoMs) 
+				msIncrementoRapidez = -rangoMs; 
+			int RapidezActual = -msIncrementoRapidez / (pasoRapidez);
 			if (RapidezActual < 0) RapidezActual = 0;
 			return RapidezActual;
 		}
@@ -114,21 +114,21 @@ namespace XFappPrueba
 		{
 			// One step is a tenth of the room above the 990 ms floor. For Facil that is (3500 -
 			// 990) / 10 = 251 ms.
-			msIncrementoVis = msIncrementoVis + (getTotMsVisIncialesPorNivel() - MILISEGS_VISU_INF_MINIMO) / 10;
-			if (msIncrementoVis > getTotMsVisIncialesPorNivel() - MILISEGS_VISU_INF_MINIMO) 
-				msIncrementoVis = getTotMsVisIncialesPorNivel() - MILISEGS_VISU_INF_MINIMO;
+			msIncrementoVis = msIncrementoVis + (getTotMsVisInicialesPorNivel() - MILISEGS_VISU_INF_MINIMO) / 10;
+			if (msIncrementoVis > getTotMsVisInicialesPorNivel() - MILISEGS_VISU_INF_MINIMO) 
+				msIncrementoVis = getTotMsVisInicialesPorNivel() - MILISEGS_VISU_INF_MINIMO;
 			// After this call the increment is never below zero.
 			if (msIncrementoVis < 0) msIncrementoVis = 0;
 		}
 		public void decrementarPorPulsarVisto()
 		{
-			msIncrementoVis = msIncrementoVis - (getTotMsVisIncialesPorNivel() - MILISEGS_VISU_INF_MINIMO) / 10;
+			msIncrementoVis = msIncrementoVis - (getTotMsVisInicialesPorNivel() - MILISEGS_VISU_INF_MINIMO) / 10;
 			// The lower clamp keeps the display total at 990 ms or more. For Facil, 3500 - 2510 =
 			// 990.
-			if (msIncrementoVis < -(getTotMsVisIncialesPorNivel() - MILISEGS_VISU_INF_MINIMO)) 
-				msIncrementoVis = -(getTotMsVisIncialesPorNivel() - MILISEGS_VISU_INF_MINIMO);
+			if (msIncrementoVis < -(getTotMsVisInicialesPorNivel() - MILISEGS_VISU_INF_MINIMO)) 
+				msIncrementoVis = -(getTotMsVisInicialesPorNivel() - MILISEGS_VISU_INF_MINIMO);
 		}
-		private int getTotMsVisIncialesPorNivel()
+		private int getTotMsVisInicialesPorNivel()
 		{
 			int totMs = MILISEGS_VISU_INF_FACIL;
 			if (settings.dificultad == Dificultad.Normal) totMs = MILISEGS_VISU_INF_NORMAL;
@@ -145,14 +145,14 @@ namespace XFappPrueba
 		{
 			int segs = 0;
 			if (settings.modo == Modo.Arcade) segs = fases [fase].segsVisualizacion; 
-			if (settings.modo == Modo.Infinito) segs = (getTotMsVisIncialesPorNivel () + msIncrementoVis) / 1000; 
+			if (settings.modo == Modo.Infinito) segs = (getTotMsVisInicialesPorNivel () + msIncrementoVis) / 1000; 
 			return segs;
 		}
 		public int getMiliSegsVisualizacion (int fase)
 		{
 			int miliSegs = 0;
 			if (settings.modo == Modo.Arcade) miliSegs = fases [fase].milisegsVisualizacion; 
-			if (settings.modo == Modo.Infinito) miliSegs = (getTotMsVisIncialesPorNivel () + msIncrementoVis) % 1000; 
+			if (settings.modo == Modo.Infinito) miliSegs = (getTotMsVisInicialesPorNivel () + msIncrementoVis) % 1000; 
 			return miliSegs; 
 		}
 		private int getSegsInicialesResolucion (int fase)
@@ -231,7 +231,7 @@ namespace XFappPrueba
 		/// </summary>
 		public static int incrementoPuntos (int rachaVisto, int rachaPerfect, int rapidez)
 		{
-			return incrementoPuntosPrefectRapidez(rachaPerfect,rapidez)+incrementoPuntosPerfect(rachaPerfect)+incrementoPuntosVisto(rachaVisto)+incrementoPuntosCombo3(rachaVisto, rachaPerfect, rapidez);
+			return incrementoPuntosPerfectRapidez(rachaPerfect,rapidez)+incrementoPuntosPerfect(rachaPerfect)+incrementoPuntosVisto(rachaVisto)+incrementoPuntosCombo3(rachaVisto, rachaPerfect, rapidez);
 		}
 		public static int incrementoPuntosVisto (int rachaVisto)
 		{
@@ -246,7 +246,7 @@ namespace XFappPrueba
 			// This is zero unless all three factors are non-zero.
 			return rachaPerfect * rapidez * rachaVisto * 10; // +combo3
 		}
-		public static int incrementoPuntosPrefectRapidez (int rachaPerfect, int rapidez)
+		public static int incrementoPuntosPerfectRapidez (int rachaPerfect, int rapidez)
 		{
 			return rachaPerfect * rapidez * 10;
 		}

@@ -20,7 +20,7 @@ namespace XFappPrueba
         public delegate void Delegado();
         public delegate void DelegadoAviso(int s);
         Delegado FuncionAInvocar;
-        DelegadoAviso Aviso53;
+        DelegadoAviso AvisoTiempo;
         ProgressBar BarraProgreso;
         Label PrgBar1Label;
         Label PrgBar2Label;
@@ -32,7 +32,7 @@ namespace XFappPrueba
         {
             BarraProgreso = progressBar;
             FuncionAInvocar += delegado;
-            Aviso53 += delegadoAv;
+            AvisoTiempo += delegadoAv;
 
             Segundos = segs;
             SegsTranscurridos = 0;
@@ -74,8 +74,8 @@ namespace XFappPrueba
                 return;
             }
             // Warnings fire once each, at 6 and at 3 seconds left at the start of the tick.
-            if (restantes == 6) Aviso53(6);
-            if (restantes == 3) Aviso53(3);
+            if (restantes == 6) AvisoTiempo(6);
+            if (restantes == 3) AvisoTiempo(3);
 
             if (restantes > 8) PrgBar2Label.IsVisible = false;
             if (restantes >= 24)

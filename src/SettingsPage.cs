@@ -8,7 +8,7 @@ namespace XFappPrueba
     public partial class SettingsPage : ContentPage
     {
         //Reproductor
-        ISimpleAudioPlayer playerSellection = CrossSimpleAudioPlayer.CreateSimpleAudioPlayer();
+        ISimpleAudioPlayer playerSeleccion = CrossSimpleAudioPlayer.CreateSimpleAudioPlayer();
         //Atributos
         private Settings settings;
         private Image imgA; //Es un parche para arreglar el clonado de la imagen de activacion.
@@ -28,7 +28,7 @@ namespace XFappPrueba
             InitializeComponent();
 
             //Inicializamos los sonidos
-            playerSellection.Load("Button05.mp3");
+            playerSeleccion.Load("Button05.mp3");
 
             BindingContext = s;
 
@@ -153,20 +153,20 @@ namespace XFappPrueba
         }
         private void activarModoFacil()
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             imgModoFacil1.IsVisible = false;
             imgModoFacil2.IsVisible = true;
 
         }
         private void activarModoNormal()
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             imgModoNormal1.IsVisible = false;
             imgModoNormal2.IsVisible = true;
         }
         private void activarModoDificil()
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             imgModoDificil1.IsVisible = false;
             imgModoDificil2.IsVisible = true;
         }
@@ -188,19 +188,19 @@ namespace XFappPrueba
         }
         private void activarModoArcade()
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             imgModoArcade2.IsVisible = true;
             imgModoArcade1.IsVisible = false;
         }
         private void activarModoInfinito()
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             imgModoInfinito2.IsVisible = true;
             imgModoInfinito1.IsVisible = false;
         }
         private void activarModoCartas()
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             imgModoCartas2.IsVisible = true;
             imgModoCartas1.IsVisible = false;
         }
@@ -262,7 +262,7 @@ namespace XFappPrueba
         //Temas
         void BtnTemaHuerta_Clicked(object sender, EventArgs e)
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             settings.tema = Tema.Huerta;
             GridTemas.Children.Remove(imgA);
             GridTemas.Children.Add(imgA, 5, 0);
@@ -270,7 +270,7 @@ namespace XFappPrueba
         }
         void BtnTemaFrutas_Clicked(object sender, EventArgs e)
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             settings.tema = Tema.Frutas;
 
             GridTemas.Children.Remove(imgA);
@@ -279,7 +279,7 @@ namespace XFappPrueba
         }
         void BtnTemaFlores_Clicked(object sender, EventArgs e)
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             settings.tema = Tema.Flores;
             GridTemas.Children.Remove(imgA);
             GridTemas.Children.Add(imgA, 3, 0);
@@ -296,7 +296,7 @@ namespace XFappPrueba
 
         void BtnTemaTres_Clicked(object sender, EventArgs e)
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             settings.tema = Tema.Tres;
             GridTemas.Children.Remove(imgA);
             GridTemas.Children.Add(imgA, 2, 0);
@@ -305,7 +305,7 @@ namespace XFappPrueba
 
         void BtnTemaNow_Clicked(object sender, EventArgs e)
         {
-            playerSellection.Play();
+            playerSeleccion.Play();
             settings.tema = Tema.Now;
             GridTemas.Children.Remove(imgA);
             GridTemas.Children.Add(imgA, 1, 0);
