@@ -850,7 +850,7 @@ namespace XFappPrueba
 				// Equals width, giving a square area for the menu. 360 x 640 gives grid 360,
 				// marcador 230 and no button. At height 480 marcador would be 70, so it is raised
 				// to 100 and the grid shrinks to 330.
-				Altura_Cuadricula = NUM_FILAS*NUM_COLUMNAS * width / (NUM_COLUMNAS*NUM_FILAS);
+				Altura_Cuadricula = width;
 				Altura_Marcador = height - Altura_Cuadricula - Altura_Banner;
 				Altura_Boton = 0;
 				//Si No llega a la altura mínima, se aplanan fila y columna
@@ -866,7 +866,7 @@ namespace XFappPrueba
 				// Four columns by three rows of square cells. 360 x 640 gives grid 270 and button
 				// 640 - 50 - 200 - 270 = 120. At height 560 the button would be 40, so it becomes
 				// 70 and marcador drops to 170.
-				Altura_Cuadricula = 3 * width / 4;
+				Altura_Cuadricula = NUM_FILAS * width / NUM_COLUMNAS;
 				Altura_Boton = height - Altura_Banner - Altura_Marcador - Altura_Cuadricula;
 				//Si No llega a la altura mínima, se aplanan fila y columna
 				if (Altura_Boton < MINIMO_ALTURA_BOTON)
@@ -881,7 +881,7 @@ namespace XFappPrueba
 					Altura_Boton = MINIMO_ALTURA_BOTON;
 					Altura_Marcador = MINIMO_ALTO_MARCADOR;
 					Altura_Cuadricula = height - Altura_Banner - Altura_Boton - Altura_Marcador;
-					Ancho_General = 4 * Altura_Cuadricula / 3;
+					Ancho_General = NUM_COLUMNAS * Altura_Cuadricula / NUM_FILAS;
 				}
 			}
 		}

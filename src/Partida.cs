@@ -35,7 +35,7 @@ namespace XFappPrueba
 			// the hand-tuned entries below overwrite 0 to 29.
 			for (int i = 0; i< 1000; i++)
 			{
-				fases[i] = new Fase(i, 1, 0, 8, 1, SEGS_RESO_INF_DIFICIL);
+				fases[i] = new Fase(i, 1, 0, 8, 1, 12);
 			}
 			fases[0] = new Fase(0, 6, 100, 30, 4, 6);
 			fases[1] = new Fase(1, 6, 100, 30, 4, 6);
@@ -80,7 +80,7 @@ namespace XFappPrueba
 		{
 			// For Dificil this is (12 - 2) * 1000 = 10000 ms, so one speed step is 1000 ms. The
 			// range is capped at 15000 ms.
-			int rangoMs = (getSegsInicialesResolucion(fase) - 2) * 1000;
+			int rangoMs = (getSegsInicialesResolucion(fase) - SEGS_RESO_INF_MINIMO) * 1000;
 			if (rangoMs > 15000) rangoMs = 15000;
 			int pasoRapidez = rangoMs / 10;  
 			// Speed counts how many whole steps the time has been cut. For example, -3000 / 1000 =
@@ -91,7 +91,7 @@ namespace XFappPrueba
 		}
 		public int increOdecrePorRapidez(int decSecRes, int fase)
 		{
-			int rangoMs = (getSegsInicialesResolucion(fase) - 2) * 1000;
+			int rangoMs = (getSegsInicialesResolucion(fase) - SEGS_RESO_INF_MINIMO) * 1000;
 			if (rangoMs > 15000) rangoMs = 15000;
 			int pasoRapidez = rangoMs / 10; 
 			// Allowed seconds become tenths so they can be compared with decSecRes. A gap above 50
@@ -206,14 +206,14 @@ namespace XFappPrueba
 		}
 		public int getNumCeldas (int fase)
 		{
-			int celdas = SEGS_RESO_INF_DIFICIL; 
+			int celdas = 12; 
 			if (settings.modo == Modo.Arcade) celdas = fases [fase].numCeldas; 
 			if (settings.modo == Modo.Infinito) 
 			{
 				if (settings.dificultad == Dificultad.Facil)
 					celdas =10; 
 				else
-					celdas =SEGS_RESO_INF_DIFICIL; 
+					celdas =12; 
 			}
 			return celdas;
 		}
