@@ -322,7 +322,7 @@ namespace XFappPrueba
 			// appears cannot dismiss it. A new button each time keeps handlers from piling up.
 			Device.StartTimer(new TimeSpan(0, 0, 0, 0, 800), () =>
 			{
-				boton_ok.Clicked += (a, b) => { InicializarPartida(); return ; };
+				boton_ok.Clicked += (a, b) => { InicializarPartida(); };
 				return false;
 			});
 			Cuadricula.Children.Add(boton_ok, 1, 2);
@@ -422,7 +422,6 @@ namespace XFappPrueba
 				{
 					devTimResolucion.Stop();
 					estado = 6;
-					devTimResolucion.Stop();
 					btnSumar.Text = Puntuacion().ToString();
 					imagenes.mostrarVidas(Marcador, 0, settings);
 					barra1PrgLbl.IsVisible = false;
@@ -475,7 +474,6 @@ namespace XFappPrueba
 			App.DAUtil.EditRecords(records);
 			ultimaPuntuacion = puntuacion;
 
-			record = records.getRecord(settings.modo, settings.dificultad);
 			var todosRecords = App.DAUtil.GetAllRecords();
 			record = todosRecords[0].getRecord(settings.modo, settings.dificultad);
 			return puntuacion;
@@ -675,9 +673,6 @@ namespace XFappPrueba
 				btnSumar.Text = Puntuacion().ToString();
 			}
 
-			Vaciar();
-			PaqueteModel paqueteModel = new PaqueteModel();
-			paqueteModel.parametro = 3;
 			Vaciar();
 			for (int i = 1; i < NUM_FILAS + 1; i++)
 			{
@@ -982,8 +977,6 @@ namespace XFappPrueba
 						}
 					}
 
-					Altura_Banner = BANNER_HEIGHT;
-					Ancho_General = width;
 					CalcularAlturas(out Altura_Banner, out Altura_Marcador, out Altura_Cuadricula, out Altura_Boton, out Ancho_General);
 
 					// Cuadricula always has a zero-height row 0 plus NUM_FILAS + 1 content rows.

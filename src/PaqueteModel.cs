@@ -1,7 +1,0 @@
-namespace XFappPrueba
-{
-	public class PaqueteModel
-	{
-		public int parametro;
-	}
-}
