@@ -769,7 +769,7 @@ namespace XFappPrueba
 			}
 		}
 		
-		//Muestra los controles que antes se ocualtaban
+		//Muestra los controles que antes se ocultaban
 		private void MostrarBotones()
 		{
 			Vaciar();

@@ -79,7 +79,7 @@ namespace XFappPrueba
 			{
 				matVidas [i] = new Image ();
 				matVidas [i].Source  = "vida2.png";
-				//cada vida un corzacon
+				//cada vida un corazón
 			}
 
 			for (int i = 0; i < 15;i++){
@@ -497,7 +497,7 @@ namespace XFappPrueba
 				matriz [i]= mat[i];
 				matriz [i+this.numIm/2] = mat[i];   // matriz y matImagenes sirven para cambiar las tarjetas a la vez, no se hace en la superficie.
 			}
-			//ahora se consigue que las tarjetas replicadas vayan a otra de las posiciones posibles aleatorioamente (ya con imagen asignada)
+			//ahora se consigue que las tarjetas replicadas vayan a otra de las posiciones posibles aleatoriamente (ya con imagen asignada)
 			for (int i = 0; i < this.numIm; i++) {			
 				j = rnd.Next(0, this.numIm); //aleatorio en [0,this.numIm)
 				tmp = matriz [i];			//guardo en tmp el que estaba ahi antes del intercambio

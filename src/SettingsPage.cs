@@ -65,7 +65,7 @@ namespace XFappPrueba
             else
                 desactivarModoArcade();
 
-            //CASO INFINTO
+            //CASO INFINITO
             if (settings.modo == Modo.Infinito)
                 activarModoInfinito();
             else
